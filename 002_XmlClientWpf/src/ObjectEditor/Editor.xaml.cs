@@ -75,9 +75,7 @@ namespace XmlClientWpf.ObjectEditor
         {
             var selectedObject = (RawDataNode)_listView.SelectedItem;
             // Only Array and Struct nodes take children; the click is ignored for other types.
-            // SelectedItem is the row selected in the grid, which need not be the row whose button
-            // was pressed.
-            if (selectedObject.Type == ElementType.Array || selectedObject.Type == ElementType.Struct)
+            if (selectedObject.Type == ElementType.Array || selectedObject.Type == ElementType.Structure)
             {
                 selectedObject.ChildNode.Add(new RawDataNode() {Name = "item1"});
             }
@@ -85,9 +83,24 @@ namespace XmlClientWpf.ObjectEditor
 
         private void DeleteButton_OnClick(object sender, RoutedEventArgs e)
         {
-            // Removes the selected item from the grid's Items, not from its parent node's
-            // ChildNode.
-            _listView.Items.Remove(_listView.SelectedItem);
+            // Removes the selected node from its parent node's ChildNode, so it is no longer sent.
+            var selectedNode = (RawDataLeaf)_listView.SelectedItem;
+            var parent = FindParent(_value, selectedNode);
+            if (parent != null)
+            {
+                parent.ChildNode.Remove(selectedNode);
+            }
+        }
+
+        private static RawDataNode FindParent(RawDataNode node, RawDataLeaf child)
+        {
+            if (node.ChildNode.Contains(child))
+            {
+                return node;
+            }
+
+            return node.ChildNode.OfType<RawDataNode>().Select(childNode => FindParent(childNode, child))
+                       .FirstOrDefault(parent => parent != null);
         }
 
         internal class DisplayElementType
