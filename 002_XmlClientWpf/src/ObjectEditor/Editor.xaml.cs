@@ -75,7 +75,7 @@ namespace XmlClientWpf.ObjectEditor
         {
             var selectedObject = (RawDataNode)_listView.SelectedItem;
             // Only Array and Struct nodes take children; the click is ignored for other types.
-            if (selectedObject.Type == ElementType.Array || selectedObject.Type == ElementType.Structure)
+            if (selectedObject != null && (selectedObject.Type == ElementType.Array || selectedObject.Type == ElementType.Structure))
             {
                 selectedObject.ChildNode.Add(new RawDataNode() {Name = "item1"});
             }
