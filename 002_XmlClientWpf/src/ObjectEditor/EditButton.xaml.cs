@@ -28,10 +28,25 @@ namespace XmlClientWpf.ObjectEditor
 
         private void Button_Click(object sender, RoutedEventArgs e)
         {
-            // The dialog edits the same node instance, so changes stay even when the dialog is
-            // cancelled.
-            var edit = new EditObject {EditedObject = Value, Owner = Window.GetWindow(this)};
-            edit.ShowDialog();
+            // The dialog edits a copy, which is written back to the node only when OK is pressed.
+            var edit = new EditObject {EditedObject = Copy(Value), Owner = Window.GetWindow(this)};
+            if (edit.ShowDialog() == true)
+            {
+                Value.Type = edit.EditedObject.Type;
+                Value.Name = edit.EditedObject.Name;
+                Value.Value = edit.EditedObject.Value;
+                Value.ChildNode = edit.EditedObject.ChildNode;
+            }
+        }
+
+        private static RawDataNode Copy(RawDataNode node)
+        {
+            var copy = new RawDataNode {Name = node.Name, Type = node.Type, Value = node.Value};
+            foreach (RawDataNode child in node.ChildNode)
+            {
+                copy.ChildNode.Add(Copy(child));
+            }
+            return copy;
         }
     }
 }
