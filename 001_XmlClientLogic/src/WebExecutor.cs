@@ -27,10 +27,11 @@ namespace XmlClient.Logic
             // Five minutes, in milliseconds.
             request.Timeout = 300000;
 
-            // The request stream is not closed here; GetResponse is called only after the whole
-            // body is written.
-            var requestStream = request.GetRequestStream();
-            stream.CopyTo(requestStream);
+            // The request stream is closed once the whole body is written, before GetResponse.
+            using (var requestStream = request.GetRequestStream())
+            {
+                stream.CopyTo(requestStream);
+            }
 
             return request;
         }
