@@ -4,7 +4,7 @@ namespace XmlClient.Logic
 {
     /// <summary>
     /// Base for one call argument; the parameter classes are turned into wire values by
-    /// FunctionParametrParser.
+    /// FunctionParameterParser.
     /// </summary>
     public abstract class FunctionParameterBase
     {

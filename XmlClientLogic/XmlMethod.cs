@@ -9,7 +9,7 @@ namespace XmlClient.Logic
         {
             var newMethod = new XmlMethod
                 {
-                    Parameter = ParceParameters(methodInfo),
+                    Parameter = ParseParameters(methodInfo),
                     Name = methodInfo.Name,
                     ReturnType = methodInfo.ReturnTypeName,
                     Help = methodInfo.Help
@@ -33,7 +33,7 @@ namespace XmlClient.Logic
         /// Names are positional and 1-based, so three types give parameter1, parameter2,
         /// parameter3.
         /// </summary>
-        protected static List<FunctionParameterBase> ParceParameters(XmlMethodInfo item)
+        protected static List<FunctionParameterBase> ParseParameters(XmlMethodInfo item)
         {
             var list = new List<FunctionParameterBase>();
             var count = 1;
@@ -41,7 +41,7 @@ namespace XmlClient.Logic
                 {
                     // Array and Structure get an editable tree; every other type gets a single
                     // string value.
-                    FunctionParameterBase newParameter = (FunctionParametrParser.IsNotSimple(parameter))
+                    FunctionParameterBase newParameter = (FunctionParameterParser.IsNotSimple(parameter))
                         ? (FunctionParameterBase) new StructFunctionParameter()
                         : new SimpleFunctionParameter();
 
@@ -68,7 +68,7 @@ namespace XmlClient.Logic
         /// </summary>
         public object[] GetParameters()
         {
-            var parser = new FunctionParametrParser();
+            var parser = new FunctionParameterParser();
 
            return Parameter.Select(parser.PrepareParameterForExecute).ToArray();
         }

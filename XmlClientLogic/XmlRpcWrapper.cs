@@ -31,11 +31,11 @@ namespace XmlClient.Logic
             
             // Makes two more round trips per method, so the listing time grows with the number of
             // methods.
-            var metdos = Proxy.SystemListMethods();
+            var methods = Proxy.SystemListMethods();
 
             var methodsinfo = new List<XmlMethodInfo>();
 
-            foreach (var method in metdos)
+            foreach (var method in methods)
             {
                 var methodSignature = Proxy.SystemMethodSignature(method);
                 var methodHelp = Proxy.SystemMethodHelp(method);

@@ -35,7 +35,7 @@ namespace XmlClientWpf
             Close();
         }
 
-        private void OkButton_Click_1(object sender, RoutedEventArgs e)
+        private void OkButton_Click(object sender, RoutedEventArgs e)
         {
             DialogResult = true;
             Close();

@@ -39,7 +39,7 @@ namespace XmlClient.Logic.Tree
 
         public bool IsEditable
         {
-             get { return FunctionParametrParser.IsNotSimple(Type); }
+             get { return FunctionParameterParser.IsNotSimple(Type); }
         }
 
 

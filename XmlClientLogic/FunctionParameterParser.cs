@@ -6,7 +6,7 @@ using XmlClient.Logic.Tree;
 
 namespace XmlClient.Logic
 {
-    public class FunctionParametrParser
+    public class FunctionParameterParser
     {
         public object PrepareParameterForExecute(FunctionParameterBase parameter)
         {
@@ -98,9 +98,9 @@ namespace XmlClient.Logic
             return result.ToArray();
         }
 
-        internal static bool IsNotSimple(ElementType parameterName)
+        internal static bool IsNotSimple(ElementType type)
         {
-            switch (parameterName)
+            switch (type)
             {
                 case ElementType.Array:
                 case ElementType.Structure:
