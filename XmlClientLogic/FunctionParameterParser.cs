@@ -22,7 +22,7 @@ namespace XmlClient.Logic
                 return ParseStructured(structParameter.Value, parameter.Type);
             }
 
-            throw new ApplicationException(("Неизвестный тип параметра " + parameter.GetType().FullName));
+            throw new ApplicationException("Неизвестный тип параметра " + parameter.GetType().FullName);
         }
 
         /// <summary>

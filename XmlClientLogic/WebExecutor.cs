@@ -14,9 +14,8 @@ namespace XmlClient.Logic
             var request = CreateWebRequest(serverName, stream);
 
             var response = request.GetResponse();
-            
-            var webStream = response.GetResponseStream();
-            return webStream;
+
+            return response.GetResponseStream();
         }
 
         public static HttpWebRequest CreateWebRequest(string serverName, Stream stream)

@@ -7,15 +7,13 @@ namespace XmlClient.Logic
     {
         public static XmlMethod Create(XmlMethodInfo methodInfo)
         {
-            var newMethod = new XmlMethod
+            return new XmlMethod
                 {
                     Parameter = ParseParameters(methodInfo),
                     Name = methodInfo.Name,
                     ReturnType = methodInfo.ReturnTypeName,
                     Help = methodInfo.Help
                 };
-
-            return newMethod;
         }
 
 

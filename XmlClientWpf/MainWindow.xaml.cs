@@ -171,8 +171,7 @@ namespace XmlClientWpf
         private IList<RawDataLeaf> ParseXml(object xmlMethodResult)
         {
             var list = new List<RawDataLeaf>();
-            var result = new XmlResultParser().Parse(xmlMethodResult);
-            list.Add(result);
+            list.Add(new XmlResultParser().Parse(xmlMethodResult));
             return list;
         }
 

@@ -69,9 +69,7 @@ namespace XmlClient.Logic.Parser
 
         private RawDataLeaf ParseValue(object valueObject)
         {
-            var rawData = new RawDataLeaf {Name = valueObject.ToString()};
-
-            return rawData;
+            return new RawDataLeaf {Name = valueObject.ToString()};
         }
     }
 }

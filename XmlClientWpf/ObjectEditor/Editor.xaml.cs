@@ -56,17 +56,13 @@ namespace XmlClientWpf.ObjectEditor
         /// </summary>
         private void _listView_SelectionChanged(object sender, SelectionChangeEventArgs e)
         {
-            var wasAdded = e.AddedItems;
-            foreach (var item in wasAdded)
+            foreach (RawDataNode node in e.AddedItems)
             {
-                var node = (RawDataNode)item;
                 node.IsSelected = true;
             }
 
-            var wasRemoved = e.RemovedItems;
-            foreach (var item in wasRemoved)
+            foreach (RawDataNode node in e.RemovedItems)
             {
-                var node = (RawDataNode)item;
                 node.IsSelected = false;
             }
         }
